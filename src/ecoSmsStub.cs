@@ -27,7 +27,13 @@ public class ecoSms : System.Web.Services.Protocols.SoapHttpClientProtocol {
     
     /// <remarks/>
     public ecoSms() {
-        this.Url = "https://www.ecosms.fr/ecosms/index.php";
+        string urlSetting = System.Configuration.ConfigurationManager.AppSettings["ecoSms"];
+        if ((urlSetting != null)) {
+            this.Url = urlSetting;
+        }
+        else {
+            this.Url = "https://www.ecosms.fr/ecosms/index.php";
+        }
     }
     
     /// <remarks/>

@@ -7,12 +7,11 @@ using System.ServiceModel.Web;
 using System.Web.Services.Protocols;
 using System.Collections.Generic;
 
-using SELDAREX_Logger;
-using SELDAREX_Context;
-using SELDAREX_Factory;
-using SELDAREX_Interfaces;
-using SELDAREX_Constants;
-using SELDAREX_Database;
+using TWS_Logger;
+using TWS_Context;
+using TWS_Factory;
+using TWS_Constants;
+using TWS_Database;
 
 using MongoDB.Bson;
 using MongoDB.Bson.IO;
@@ -25,10 +24,25 @@ namespace ValnoVia
     {
         public void update(string smsid)
         {
-            ClTrace.WriteLine("CActionsManager->CSmsNotifications() smsId", smsid);
+            CLogger.Info("CActionsManager->CSmsNotifications() smsId", smsid);
 
             ecoSms sendSms = new ecoSms();
-            
+            foreach (CDocument rootDocument in CContext.Database.Queryable<CDocument>().ToList())
+            {
+                CDocument smsDocument = new CDocument[] { rootDocument }.Concat(rootDocument.ChildDocuments ?? new List<CDocument>()).FirstOrDefault(d => d.Sms != null && d.Sms.smsId == smsid);
+                if (smsDocument != null)
+                {
+                    CContact owner = CContext.Controllers.Contacts.GetPerson(null, smsDocument.OwnerGuid);
+                    var provider = CContext.Database.Queryable<CSmsProvider>().FirstOrDefault(u => u.DomainGuid == owner.DomainGuid);
+                    smsStatusRequestType request = new smsStatusRequestType();
+                    request.code = CHelps.Uncrypt(provider.Password);
+                    request.sms_id = new int[] { int.Parse(smsid) };
+
+                    smsStatusResponseType response = sendSms.smsStatus(request);
+                    smsDocument.Sms.statusCode = response.smsStatus[0].status.code;
+                    CContext.Database.Save<CDocument>(rootDocument);
+                }
+            }
         }
     }
              
@@ -45,7 +59,7 @@ namespace ValnoVia
                 var user = CContext.Controllers.Tokens.GetUserByToken(tokenGuid);
                 if (user != null)
                 {
-                    ClTrace.WriteLine("CActionsManager->SendSMS() - user={0}, contactPhone={1}", user.Firstname, phoneNbr);
+                    CLogger.Info("CActionsManager->SendSMS() - user={0}, contactPhone={1}", user.Firstname, phoneNbr);
 
                     var provider = CContext.Database.Queryable<CSmsProvider>().FirstOrDefault(u => u.DomainGuid == user.DomainGuid);
                     if (provider != null) 
@@ -102,6 +116,7 @@ namespace ValnoVia
                             if (string.IsNullOrEmpty(documentGuid))
                             {
                                 CContext.Database.Save<CDocument>(newDoc);
+                                result.Result = newDoc;
 
                                 var notif = CContext.Controllers.Notifications.CreateNotificationFromDocument(newDoc, null);
                                 CContext.Controllers.Notifications.SendNotification(notif);

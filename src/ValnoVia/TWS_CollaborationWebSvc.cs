@@ -85,7 +85,7 @@ namespace ValnoVia {
         TWS_Database.CDocument TWS_CreateDocument(string tokenGuid, string rootGuid, string subject, string text);
 
         [OperationContract]
-        [WebInvoke(Method = "POST")]
+        [WebInvoke(Method = "POST", UriTemplate = "TWS_CreateNewDocument?userGuid={userGuid}&personGuid={personGuid}&rootGuid={rootGuid}&type={type}&subject={subject}&text={text}")]
         TWS_Database.CDocument TWS_CreateNewDocument(string userGuid, string personGuid, string rootGuid, TWS_Constants.EActionType type, string subject, string text, string[] Acls);
 
         [OperationContract]

@@ -140,7 +140,7 @@ namespace ValnoVia
             for (int i = 0; i < 100; i++)
             { 
             
-                CGroup group = new CGroup();
+                CWorkGroup group = new CWorkGroup();
                 group.Guid = "Guid" + String.Format("{0:X3}", i);
                 group.Name = "Guid" + String.Format("{0:X3}", i);
 
@@ -209,9 +209,7 @@ namespace ValnoVia
             // string.
             var find = Query.In("Acls", new BsonArray(new string[] { Acl })); ;
 
-            // The first 1000 matches are skipped on the client, so the count is the number of
-            // matches beyond 1000, and 0 when there are 1000 or fewer.
-            CDocument[] browsableDocuments = collectionDocument.Find(find).AsEnumerable().Skip(1000).ToArray<CDocument>();
+            CDocument[] browsableDocuments = collectionDocument.Find(find).AsEnumerable().ToArray<CDocument>();
 
             _ms.Disconnect();
 

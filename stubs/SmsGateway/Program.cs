@@ -1,0 +1,2 @@
+// placeholder
+class P { static void Main() {} }
