@@ -16,7 +16,7 @@ namespace ValnoVia
     {
         public static List<CDocument> GetMyDocuments(string personGuid, string ownerGuid, int page, int lenght, string search)
         {
-            return Page(d => (d.OwnerGuid == ownerGuid || d.ToGuid == personGuid) && Matches(d, search), page, lenght);
+            return Page(d => (Same(d.OwnerGuid, ownerGuid) || Same(d.ToGuid, personGuid)) && Matches(d, search), page, lenght);
         }
 
         public static List<CDocument> GetMyDocumentsWithAcls(string userGuid, string personGuid, int page, int lenght, string search)
@@ -174,7 +174,15 @@ namespace ValnoVia
 
         private static bool Concerns(CDocument document, string personGuid)
         {
-            return document.OwnerGuid == personGuid || document.ToGuid == personGuid || Sees(document, personGuid);
+            return Same(document.OwnerGuid, personGuid) || Same(document.ToGuid, personGuid) || Sees(document, personGuid);
+        }
+
+        /// <summary>
+        /// A missing guid names no one.
+        /// </summary>
+        private static bool Same(string value, string guid)
+        {
+            return guid != null && value == guid;
         }
 
         private static bool Matches(CDocument document, string search)

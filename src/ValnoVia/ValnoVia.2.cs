@@ -67,6 +67,7 @@ namespace ValnoVia {
         public void TWS_StopSocialChat(string guidToken, string roomId) {
             if (socialContactItems.ContainsKey(guidToken)) {
                 CSocialContact item = socialContactItems[guidToken];
+                item.StopChat(roomId, null);
             }
         }
 
