@@ -1,8 +1,9 @@
 using System;
+using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
+using System.Reflection;
 using System.Threading;
 using TWS_Context;
 using TWS_Database;
@@ -15,7 +16,7 @@ namespace ValnoVia.Tests
     /// <summary>
     /// Starts what the services need once for all tests, as the program does: CFactory.Init on a
     /// new data folder (test-data, App.config), the SMS gateway on the ecoSms port of App.config
-    /// (and as the http proxy of SendSmsTest), the chat-room server on the code's port 2500.
+    /// the chat-room server on the code's port 2500.
     /// </summary>
     public static class TestEnvironment
     {
@@ -27,9 +28,15 @@ namespace ValnoVia.Tests
             {
                 Directory.Delete("test-data", true);
             }
+            // Under Mono, System.Web replaces the configuration system when it is first used, and in
+            // the test runner's AppDomain (no entry assembly) the new one holds no appSettings:
+            // set the first one back, so the code reads App.config as it does in the program.
+            FieldInfo configSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
+            object appConfig = configSystem.GetValue(null);
+            new ecoSms();
+            configSystem.SetValue(null, appConfig);
             TWS_Factory.CFactory.Init();
             SmsGateway.Program.Start(18090);
-            WebRequest.DefaultWebProxy = new WebProxy("http://localhost:18090/");
             ChatRoomServer.Program.Start(2500);
             CDirectory directory = new CDirectory();
             directory.ServerType = TWS_Constants.EDirectoryServerType.GOOGLE_TALK;
