@@ -98,14 +98,17 @@ namespace ValnoVia.Tests
     {
     }
 
+    /// <summary>
+    /// A user with a token and an EGTALK account bob on the prosody of the fixture.
+    /// </summary>
     [Collection("xmpp")]
-    public class XmppTests : IDisposable
+    public abstract class SocialTestBase : IDisposable
     {
         protected readonly ValnoVia service = TestEnvironment.Service();
         protected readonly CContact user;
         protected readonly string token;
 
-        public XmppTests()
+        protected SocialTestBase()
         {
             token = TestEnvironment.SeedUser(out user);
             CCollaborationInfos info = new CCollaborationInfos();
@@ -127,7 +130,10 @@ namespace ValnoVia.Tests
         {
             service.TWS_DisconnectFromSocialNetwork(token, null);
         }
+    }
 
+    public class XmppTests : SocialTestBase
+    {
         [Fact]
         public void ConnectStoresTheRosterAndDeletesWhatItNoLongerHolds()
         {
