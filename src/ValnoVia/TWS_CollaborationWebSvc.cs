@@ -46,6 +46,10 @@ namespace ValnoVia {
 
         [OperationContract]
         [WebInvoke(Method = "GET")]
+        void TWS_StopSocialChat(string guidToken, string roomId);
+
+        [OperationContract]
+        [WebInvoke(Method = "GET")]
         void TWS_SetSocialPresence(string guidToken, TWS_Constants.ETWSState state, string status);
 
         [OperationContract]
