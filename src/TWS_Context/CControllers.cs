@@ -30,7 +30,7 @@ namespace TWS_Context
             {
                 return null;
             }
-            return CContext.Database.Queryable<CContact>().FirstOrDefault(c => c.Guid == stored.UserGuid);
+            return CContext.Controllers.Contacts.GetPerson(null, stored.UserGuid);
         }
     }
 
