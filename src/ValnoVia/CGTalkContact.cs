@@ -252,8 +252,8 @@ namespace ValnoVia
         private void XmppCon_OnRosterItem(object sender, agsXMPP.protocol.iq.roster.RosterItem item)
         {
             CLogger.Info("XmppCon_OnRosterItem new contact: {0} - {1}", item.Name, item.Jid.Bare);
-            // Items with a "remove" subscription are taken out of rosterItems instead of being
-            // turned into contacts.
+            // Items with a "remove" subscription are taken out of rosterItems and contactItems
+            // instead of being turned into contacts.
             if (item.Subscription != agsXMPP.protocol.iq.roster.SubscriptionType.remove)
             {
                 rosterItems.Add(item);
@@ -290,9 +290,8 @@ namespace ValnoVia
                     else
                     {
                         contact.Firstname = item.Name; 
-                        // A one-word roster name uses the signed-in user's own server as the last
-                        // name, not the contact's server.
-                        contact.Lastname = jid.Server; 
+                        // A one-word roster name uses the contact's server as the last name.
+                        contact.Lastname = item.Jid.Server; 
                     }
                 }
                 else
@@ -336,7 +335,8 @@ namespace ValnoVia
             }
             else
             {
-                rosterItems.Remove(item);
+                rosterItems.RemoveAll(r => r.Jid.Bare == item.Jid.Bare);
+                contactItems.Remove(item.Jid.Bare);
             }
         }
 

@@ -140,8 +140,16 @@ namespace ValnoVia
 
                                     result.Result = rootDocument;
                                 }
+                                else
+                                {
+                                    result.ErrorMessage = "Document not found";
+                                }
                             }
                                     
+                        }
+                        else
+                        {
+                            result.ErrorMessage = "SMS Sent from server failed";
                         }
                     }
                     else
@@ -171,10 +179,13 @@ namespace ValnoVia
 
             // To send a text message to a mobile phone
             string url = "http://sms.alpha.orange-api.net/sms/sendSMS.xml?id=" + id +
-                                                        "&to=" + to + "&content=" + content;
+                                                        "&to=" + Uri.EscapeDataString(to) + "&content=" + Uri.EscapeDataString(content);
        
-            WebClient client = new WebClient();
-            string s = client.DownloadString(url);
+            string s;
+            using (WebClient client = new WebClient())
+            {
+                s = client.DownloadString(url);
+            }
       
             Console.WriteLine("Result : " + s);
 

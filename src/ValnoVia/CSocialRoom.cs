@@ -265,7 +265,7 @@ namespace ValnoVia
 
         /// <summary>
         /// Finds the room for an address, keeping the last match. A room that is no longer
-        /// connected is removed and null is returned, so the caller opens a new one.
+        /// connected is closed and removed and null is returned, so the caller opens a new one.
         /// </summary>
         private CSocialRoom getRoomByEmail(string email)
         {
@@ -285,6 +285,7 @@ namespace ValnoVia
 
             if (foundroom != null && !foundroom.IsConnected)
             {
+                foundroom.RtmpDisconnect();
                 rooms.Remove(foundKey);
                 foundroom = null;
             }

@@ -58,7 +58,7 @@ namespace ValnoVia {
 
         [OperationContract]
         [WebInvoke(Method = "GET")]
-        int TWS_SendSmsTest(string phoneNbr, string subject, string message);
+        int TWS_SendSmsTest(string guidToken, string phoneNbr, string subject, string message);
 
         [OperationContract]
         [WebInvoke(Method = "GET")]

@@ -9,7 +9,7 @@ namespace ValnoVia {
     [System.Web.Script.Services.ScriptService]
     public class ValnoVia : System.Web.Services.WebService, ISocialCollaborationWebSvc
     {
-        private static Dictionary<string, CSocialContact> socialContactItems;
+        private static Dictionary<string, CSocialContact> socialContactItems = new Dictionary<string, CSocialContact>();
         public static TWS_ToolkitWebSvc.TWS_ToolkitWebSvc toolkit;
 
         public ValnoVia() {
@@ -29,11 +29,13 @@ namespace ValnoVia {
                     continue;
                 switch (info.ServerType) {
                     case TWS_Constants.EServerType.EGTALK: CGTalkContact contact = null;
-                        if (socialContactItems.ContainsKey(guidToken) == false) {
-                            contact = new CGTalkContact(guidToken, user, info);
-                            socialContactItems.Add(guidToken, contact);
-                        } else
-                            contact = socialContactItems[guidToken] as CGTalkContact;
+                        lock (socialContactItems) {
+                            if (socialContactItems.ContainsKey(guidToken) == false) {
+                                contact = new CGTalkContact(guidToken, user, info);
+                                socialContactItems.Add(guidToken, contact);
+                            } else
+                                contact = socialContactItems[guidToken] as CGTalkContact;
+                        }
                         contact.Connect(state, status);
                         TWS_Logger.CLogger.Info("Social network connect");
                         contact.waitEvent.WaitOne(15000);
@@ -48,11 +50,13 @@ namespace ValnoVia {
         }
 
         public void TWS_DisconnectFromSocialNetwork(string guidToken, string infoGuid) {
-            if (socialContactItems.ContainsKey(guidToken)) {
-                CSocialContact item = socialContactItems[guidToken];
-                if (item != null)
-                    item.Disconnect();
-                socialContactItems.Remove(guidToken);
+            lock (socialContactItems) {
+                if (socialContactItems.ContainsKey(guidToken)) {
+                    CSocialContact item = socialContactItems[guidToken];
+                    if (item != null)
+                        item.Disconnect();
+                    socialContactItems.Remove(guidToken);
+                }
             }
         }
 
@@ -88,8 +92,10 @@ namespace ValnoVia {
             return CSMSManager.SendSms(guidToken, guidContact, documentGuid, phoneNbr, subject, message, publicStatus);
         }
 
-        public int TWS_SendSmsTest(string phoneNbr, string subject, string message)
+        public int TWS_SendSmsTest(string guidToken, string phoneNbr, string subject, string message)
         {
+            if (TWS_Context.CContext.Controllers.Tokens.GetUserByToken(guidToken) == null)
+                return -1;
             return CSMSManager.SendSmsTest(phoneNbr, subject, message);
         }
 

@@ -63,6 +63,7 @@ namespace ValnoVia.Tests
             CResult<CDocument> noProvider = service.TWS_SendSms(TestEnvironment.SeedUser(out alone), null, null, "0612345678", "", "m", EActionPublicStatus.PUBLIC);
 
             Assert.Null(refused.Result);
+            Assert.Equal("SMS Sent from server failed", refused.ErrorMessage);
             Assert.Null(noProvider.Result);
             Assert.Equal("SMS Sent from server failed", noProvider.ErrorMessage);
             Assert.Equal(documents, CContext.Database.Queryable<CDocument>().Count());
@@ -83,13 +84,14 @@ namespace ValnoVia.Tests
         }
 
         [Fact]
-        public void SendSmsTestAnswersZero()
+        public void SendSmsTestAnswersZeroToAUserOnly()
         {
             WebRequest.DefaultWebProxy = new WebProxy("http://localhost:18090/");
             try
             {
-                Assert.Equal(0, service.TWS_SendSmsTest("+33612345678", "s", "m"));
-                Assert.Equal(0, service.TWS_SendSmsTest("", "s", "m"));
+                Assert.Equal(0, service.TWS_SendSmsTest(token, "+33612345678", "s", "m"));
+                Assert.Equal(0, service.TWS_SendSmsTest(token, "", "s", "m"));
+                Assert.Equal(-1, service.TWS_SendSmsTest("unknown", "+33612345678", "s", "m"));
             }
             finally
             {

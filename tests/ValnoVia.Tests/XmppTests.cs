@@ -4,6 +4,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
 using agsXMPP;
 using agsXMPP.protocol.client;
 using TWS_Constants;
@@ -149,6 +151,19 @@ namespace ValnoVia.Tests
             Assert.True(TestEnvironment.WaitFor(() => Ann() != null));
             Assert.Equal("Ann", Ann().Firstname);
             Assert.Equal("Marie de Jong", Ann().Lastname);
+        }
+
+        [Fact]
+        public void TwoConnectsAtOnceThrowNothing()
+        {
+            Barrier barrier = new Barrier(2);
+            Task[] connects = Enumerable.Range(0, 2).Select(i => Task.Run(() =>
+            {
+                barrier.SignalAndWait();
+                service.TWS_ConnectToSocialNetwork(token, null, ETWSState.ACTIVE, "");
+            })).ToArray();
+
+            Task.WaitAll(connects);
         }
 
         [Fact]
