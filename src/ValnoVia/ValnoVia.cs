@@ -14,8 +14,6 @@ namespace ValnoVia {
 
         public ValnoVia() {
             TWS_Factory.CFactory.Init();
-            if (socialContactItems == null)
-                socialContactItems = new Dictionary<string, CSocialContact>();
         }
 
         public bool TWS_ConnectToSocialNetwork(string guidToken, string infoGuid, TWS_Constants.ETWSState state, string status) {
