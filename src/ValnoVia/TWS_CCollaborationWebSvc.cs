@@ -158,9 +158,9 @@ namespace ValnoVia
             for (int i = 0; i < 100; i++)
             {
 
-                Cuser group = new Cuser();
-                group.Guid = "Guid" + String.Format("{0:X3}", i);
-                group.Name = "Guid" + String.Format("{0:X3}", i);
+                Cuser user = new Cuser();
+                user.Guid = "Guid" + String.Format("{0:X3}", i);
+                user.Name = "Guid" + String.Format("{0:X3}", i);
 
 
             }
@@ -207,7 +207,7 @@ namespace ValnoVia
 
             // Query.In with a single value matches any document whose Acls array holds that exact
             // string.
-            var find = Query.In("Acls", new BsonArray(new string[] { Acl })); ;
+            var find = Query.In("Acls", new BsonArray(new string[] { Acl }));
 
             CDocument[] browsableDocuments = collectionDocument.Find(find).AsEnumerable().ToArray<CDocument>();
 
