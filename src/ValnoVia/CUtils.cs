@@ -25,9 +25,7 @@ namespace ValnoVia
                     memoryStream.Seek(0, SeekOrigin.Begin);
 
                     StreamReader streamReader = new StreamReader(memoryStream);
-                    string xmlString = streamReader.ReadToEnd();
-
-                    return xmlString;
+                    return streamReader.ReadToEnd();
                 }
             }
             catch (Exception exc)
@@ -48,9 +46,7 @@ namespace ValnoVia
                 using (MemoryStream memoryStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)))
                 {
                     System.Runtime.Serialization.DataContractSerializer serializer = new System.Runtime.Serialization.DataContractSerializer(typeof(T));
-                    T data = (T)serializer.ReadObject(memoryStream);
-
-                    return data;
+                    return (T)serializer.ReadObject(memoryStream);
                 }
             }
             catch (Exception exc)
