@@ -506,7 +506,6 @@ namespace ValnoVia
             try
             {
                 CLogger.Info("----------------------------------------------");
-                string str = Encoding.Default.GetString(data, 0, count);
             }
             catch (Exception e)
             {
